@@ -417,7 +417,7 @@ namespace PellaNex
         public static TinSurfaceVertex[] Surface_GetVertices(int hSession, long id)
         {
             object[] parameters = new object[] {hSession, id};
-            return (TinSurfaceVertex[])Wrapper.WrapperMethodCall<ISelvatroToCivil3DImportExportPlugin>("SelvatroToCivil3DPlugin2018.CSelvatroToCivil3DImportExportPluginImpl2018", "Surface_GetVertices", parameters);
+            return Wrapper.WrapperMethodCall<ISelvatroToCivil3DImportExportPlugin>("SelvatroToCivil3DPlugin2018.CSelvatroToCivil3DImportExportPluginImpl2018", "Surface_GetVertices", parameters) as TinSurfaceVertex[];
         }
 
         public static void Text_GetObjectIdCollection(int hSession, out System.Collections.IEnumerator array)

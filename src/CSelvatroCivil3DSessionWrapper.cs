@@ -14,9 +14,7 @@ namespace PellaNex
         {
             int OpenSession = -1;
             object[] parameters = new object[] { documentName };
-            // On failure WrapperMethodCall returns null and Cast gives 0, not the -1 seed. Callers
-            // therefore see 0, not -1, when the call fails.
-            OpenSession = Wrapper.Cast<int>(Wrapper.WrapperMethodCall<ISelvatroToCivil3DConnectSession>(ProgID, "OpenSession", parameters));
+            OpenSession = Wrapper.Cast<int>(Wrapper.WrapperMethodCall<ISelvatroToCivil3DConnectSession>(ProgID, "OpenSession", parameters) ?? OpenSession);
             return OpenSession;
         }
 

@@ -344,6 +344,8 @@ namespace PellaNex.Tests
             CSelvatroCivil3DImportWrapper.Arc_Get(hSession, drawing.Objects[0].Handle, out string name, out string layer, out double n, out double e, out double h, out double start, out double end, out double radius, out int color, out int style, out int width);
             Assert.Equal(("", "", double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, double.NaN, 0, 0, 0), (name, layer, n, e, h, start, end, radius, color, style, width));
             Assert.StartsWith("Arc_Get failed: ", trace.ToString());
+            Assert.Equal(-1, CSelvatroCivil3DSessionWrapper.Session_Open("NotOpen.dwg"));
+            Assert.Contains("OpenSession failed: ", trace.ToString());
         }
     }
 }
