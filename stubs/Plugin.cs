@@ -81,8 +81,8 @@ namespace SelvatroToCivil3DPlugin2018
 
         public void CloseSession(int hSession)
         {
-            Session.Get(hSession);
-            Session.Acad().Sessions.Remove(hSession);
+            if (!Session.Acad().Sessions.Remove(hSession))
+                throw new ArgumentException("No session " + hSession);
         }
 
         public void OpenDocumentLock(int hSession)
