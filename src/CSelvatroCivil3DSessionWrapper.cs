@@ -12,10 +12,10 @@ namespace PellaNex
 
         public static int Session_Open(string documentName)
         {
-            int OpenSession = -1;
+            int hSession = -1;
             object[] parameters = new object[] { documentName };
-            OpenSession = Wrapper.Cast<int>(Wrapper.WrapperMethodCall<ISelvatroToCivil3DConnectSession>(ProgID, "OpenSession", parameters) ?? OpenSession);
-            return OpenSession;
+            hSession = Wrapper.Cast<int>(Wrapper.WrapperMethodCall<ISelvatroToCivil3DConnectSession>(ProgID, "OpenSession", parameters) ?? hSession);
+            return hSession;
         }
 
         public static void Session_Close(int hSession)
